@@ -23,6 +23,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Routine> routines = new List<Routine>();
         internal static readonly List<Object> doomed = new List<Object>();
+        static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static string sceneName = "", pendingScene;
         static bool building;
@@ -168,7 +169,10 @@ namespace UnityEngine
         // The messages are the scripts' own methods, called by name.
         static void Invoke(MonoBehaviour b, string message, params object[] args)
         {
-            MethodInfo method = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (!messages.TryGetValue((b.GetType(), message), out MethodInfo method))
+            {
+                messages[(b.GetType(), message)] = method = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            }
             if (method != null) Try(() => method.Invoke(b, args));
         }
 
