@@ -192,11 +192,11 @@ public class AudioManager : MonoBehaviour
 
         UseVolumePreferences("ButtonClick", volume);
         UseVolumePreferences("ReturnClick", volume);
-        // Jump and PowerPickUp get 2 added, which puts them above 1 and so at full volume whatever
-        // the setting.
-        UseVolumePreferences("Jump", volume + 2f);
+        // Jump and PowerPickUp are doubled, so they are the louder effects (capped at 1 by the
+        // source) and still silent at 0.
+        UseVolumePreferences("Jump", volume * 2f);
         UseVolumePreferences("CoinPickUp", volume);
-        UseVolumePreferences("PowerPickUp", volume + 2f);
+        UseVolumePreferences("PowerPickUp", volume * 2f);
         UseVolumePreferences("Explosion", volume);
     }
 

@@ -110,8 +110,6 @@ public class Boss : MonoBehaviour
         {
             health.SetupHealthBar(healthPoints, -300f);
 
-            // Mirroring is undone nowhere here, so the flip only stays correct if fights alternate
-            // sides.
             chains.transform.localScale = new Vector2(chains.transform.localScale.x, -chains.transform.localScale.y);
             chains.transform.localPosition = new Vector2(chains.transform.localPosition.x, -chains.transform.localPosition.y);
         }
@@ -193,6 +191,12 @@ public class Boss : MonoBehaviour
                     // Boss fight cleared
                     clearPanel.ShowBossClear();
 
+                    // Put mirrored chains back, as HealthBar puts its bar back
+                    if (chains.transform.localScale.y < 0)
+                    {
+                        chains.transform.localScale = new Vector2(chains.transform.localScale.x, -chains.transform.localScale.y);
+                        chains.transform.localPosition = new Vector2(chains.transform.localPosition.x, -chains.transform.localPosition.y);
+                    }
                     chains.SetActive(false);
                     // Turning the boss off makes every bomb still flying explode on its next
                     // Update.

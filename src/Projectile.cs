@@ -22,7 +22,7 @@ public class Projectile : MonoBehaviour
 
     Queue<Vector2> targetQueue = new Queue<Vector2>();
 
-    void Start()
+    void Awake()
     {
         audioManager = GameObject.Find("AudioManager").GetComponent<AudioManager>();
 
