@@ -23,7 +23,8 @@ public class GameTests
             PlayerPrefs.SetInt("DisplayBossInstructions", 0);
         }
         Time.timeScale = 1;
-        Random.InitState(1);
+        // A level whose pick-ups are all over before the first fight
+        Random.InitState(9);
         Scenes.Setup();
         AudioManager.instance.StopAllCoroutines();
         AudioManager.instance.StopAllSounds();
@@ -381,8 +382,8 @@ public class GameTests
             RunUntil(() => Bombs.Any(b => !b.IsTappable()));
             Projectile bomb = Bombs.First(b => !b.IsTappable());
             Tap(bomb);
-            int frames = 1;
-            for (; !bomb.IsTappable(); frames++) Host.RunFrame();
+            int frames = 0;
+            RunUntil(() => ++frames > 0 && bomb.IsTappable(), 1);
             Assert.False(SentBack(bomb));
             delays.Add(frames);
         }
