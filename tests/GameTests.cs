@@ -155,7 +155,11 @@ public class GameTests
         Host.Run(0.1f);
         Click("jump");
         float highest = Y;
-        RunUntil(() => (highest = System.Math.Max(highest, Y)) > 99, 1.5f);
+        for (int i = 0; i < 90; i++)
+        {
+            Host.RunFrame();
+            highest = System.Math.Max(highest, Y);
+        }
         Assert.Equal(4, highest, 2);
         Assert.Equal(-4, Y, 2);
     }
@@ -383,7 +387,11 @@ public class GameTests
             Projectile bomb = Bombs.First(b => !b.IsTappable());
             Tap(bomb);
             int frames = 0;
-            RunUntil(() => ++frames > 0 && bomb.IsTappable(), 1);
+            RunUntil(() =>
+            {
+                frames++;
+                return bomb.IsTappable();
+            }, 1);
             Assert.False(SentBack(bomb));
             delays.Add(frames);
         }
@@ -392,12 +400,14 @@ public class GameTests
     }
 
     [Fact]
-    public void TappedBombsBeatTheBossWhoLeavesWithItsRewards()
+    public void TappedBombsBeatTheBossWhoLeavesWithItsRewardsAndPutsItsChainsBack()
     {
         Load();
         PlayTo(500.2f);
         int coins = int.Parse(Text("Coins"));
+        Transform chains = GameObject.Find("Chains").transform;
         BeatBoss();
+        Assert.True(chains.localPosition.y > 0 && chains.localScale.y > 0);
         Assert.False(Shown("Boss"));
         Assert.Equal((coins + 10).ToString(), Text("Coins"));
         Assert.True(Shown("ClearPanel"));
@@ -410,16 +420,6 @@ public class GameTests
         Assert.False(Sound("BossMusic").isPlaying);
         Assert.False(Shown("ClearPanel"));
         Assert.True(X > 520);
-    }
-
-    [Fact]
-    public void TheChainsArePutBackAfterAFightOnTheCeiling()
-    {
-        Load();
-        PlayTo(500.2f);
-        Boss boss = Object.FindObjectOfType<Boss>();
-        BeatBoss();
-        Assert.True(boss.chains.transform.localPosition.y > 0 && boss.chains.transform.localScale.y > 0);
     }
 
     [Fact]

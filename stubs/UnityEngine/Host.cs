@@ -82,7 +82,7 @@ namespace UnityEngine
             foreach (Object o in doomed.ToList())
             {
                 if (o is GameObject go) DestroyNow(go);
-                else if (o is Component c) c.destroyed = c.gameObject.components.Remove(c);
+                else if (o is Component c && c.gameObject.components.Remove(c)) c.destroyed = true;
             }
             doomed.Clear();
             if (pendingScene != null) LoadNow();
