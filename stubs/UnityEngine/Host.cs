@@ -22,7 +22,7 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Routine> routines = new List<Routine>();
-        internal static readonly List<Object> doomed = new List<Object>();
+        internal static readonly List<GameObject> doomed = new List<GameObject>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static string sceneName = "", pendingScene;
@@ -79,11 +79,7 @@ namespace UnityEngine
             Resume(r => (r.wait == null && r.frame < frame) || (r.wait is WaitForSeconds && time >= r.until));
             Resume(r => r.wait is WaitForEndOfFrame);
 
-            foreach (Object o in doomed.ToList())
-            {
-                if (o is GameObject go) DestroyNow(go);
-                else if (o is Component c && c.gameObject.components.Remove(c)) c.destroyed = true;
-            }
+            doomed.ToList().ForEach(DestroyNow);
             doomed.Clear();
             if (pendingScene != null) LoadNow();
         }

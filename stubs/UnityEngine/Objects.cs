@@ -34,7 +34,7 @@ namespace UnityEngine
         }
 
         // Carried out at the end of the frame.
-        public static void Destroy(Object obj) => Host.doomed.Add(obj);
+        public static void Destroy(GameObject obj) => Host.doomed.Add(obj);
 
         public static void DontDestroyOnLoad(Object target) => Host.GameObjectOf(target).kept = true;
 
