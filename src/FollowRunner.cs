@@ -24,9 +24,9 @@ public class FollowRunner : MonoBehaviour
 
     public void UpdatePositionFromRunnerInstant(Vector3 newOffset)
     {
-        // Jumps straight to the offset; a MoveToNewPosition still running keeps pulling toward its
-        // own target.
+        // Jumps straight to the offset; a MoveToNewPosition still running stops there.
         offset = newOffset;
+        targetOffset = newOffset;
     }
 
     IEnumerator MoveToNewPosition()

@@ -29,8 +29,8 @@ public class PowerupManager : MonoBehaviour{
     public void SetupPowerupActive(string powerupName, float time){
       typeOfPowerup.text = powerupName;
       ChangePowerupTimeState(true);
-      // Each pickup starts a new coroutine; any earlier one keeps running until powerupActive goes
-      // false.
+      // Each pickup starts a new coroutine in place of any earlier one.
+      StopAllCoroutines();
       StartCoroutine(UpdateTimeLeft(time));
     }
 

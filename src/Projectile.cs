@@ -33,12 +33,13 @@ public class Projectile : MonoBehaviour
     {
         if (readyToMove)
         {
-            if (boss.gameObject.activeSelf)
+            if (boss.gameObject.activeSelf && targetQueue.Count > 0)
             {
                 UpdateBombMovement();
             } else
             {
-                // Projectile is destroyed in explosion if boss has stopped moving
+                // Projectile is destroyed in explosion if boss has stopped moving or its path has
+                // ended without a hit
                 audioManager.PlaySound("Explosion", false);
 
                 Instantiate(explosion, transform.position, Quaternion.identity);
@@ -133,8 +134,7 @@ public class Projectile : MonoBehaviour
     {
         transform.position = Vector2.MoveTowards(transform.position, targetQueue.Peek(), projectileSpeed * Time.deltaTime);
 
-        // Waypoints are passed when x matches, whatever y is; once the queue is empty, Peek
-        // throws.
+        // Waypoints are passed when x matches, whatever y is.
         if (transform.position.x == targetQueue.Peek().x)
         {
             targetQueue.Dequeue();

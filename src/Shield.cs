@@ -21,8 +21,11 @@ public class Shield : MonoBehaviour
     }
 
     void Update(){
-      // Counts down only while active, since Update does not run on a disabled object.
-      timeLeft -= Time.deltaTime;
+      // Counts down only while active, since Update does not run on a disabled object, and not
+      // while a speed-up keeps it on.
+      if(!isInvincibile){
+        timeLeft -= Time.deltaTime;
+      }
 
       if(timeLeft < 0){
         gameObject.SetActive(false);

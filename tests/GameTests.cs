@@ -308,9 +308,11 @@ public class GameTests
     {
         Load();
         Click("jump");
-        Place("SpeedUp", 6, 4).AddComponent<Powerup>();
-        GameObject[] obstacles = { Place("Obstacle", 30, 4.5f, false), Place("Obstacle", 50, 4.5f, false) };
-        Host.Run(2);
+        // The boost keeps a shield with little time left on to its end
+        Place("Shield", 6, 4).AddComponent<Powerup>();
+        Place("SpeedUp", 46, 4).AddComponent<Powerup>();
+        GameObject[] obstacles = { Place("Obstacle", 90, 4.5f, false), Place("Obstacle", 110, 4.5f, false) };
+        Host.Run(6.6f);
         Assert.Equal(30, Runner.EditSpeed);
         Assert.Equal(55, Runner.gravityStrength);
         Assert.True(Runner.shield.activeSelf);
@@ -371,6 +373,12 @@ public class GameTests
         Assert.True(health.Health.enabled);
         Assert.Equal(-300, health.HealthBarBase.rectTransform.anchoredPosition.y);
         Assert.True(GameObject.Find("Chains").transform.localPosition.y < 0);
+        // A bomb whose path ends where nothing stands goes off there
+        Boss boss = Object.FindObjectOfType<Boss>();
+        Projectile stray = Object.Instantiate(boss.projectile, new Vector3(X + 12, -3, 0), Quaternion.identity);
+        stray.DecidePathToPlayer(Place("Untagged", X + 10, -3).transform, boss.transform, 15, 1);
+        RunUntil(() => !stray, 3);
+        Assert.False(stray);
         RunUntil(() => Time.timeScale == 0);
         Assert.True(Shown("GameOverPanel"));
     }
