@@ -42,8 +42,8 @@ public class Boss : MonoBehaviour
     void Awake()
     {
         anim = GetComponent<Animator>();
-        halfOfBossHeight = (GetComponent<BoxCollider2D>()).bounds.size.y / 2;
-        halfOfBossWidth = (GetComponent<BoxCollider2D>()).bounds.size.x / 2;
+        halfOfBossHeight = GetComponent<BoxCollider2D>().bounds.size.y / 2;
+        halfOfBossWidth = GetComponent<BoxCollider2D>().bounds.size.x / 2;
 
         // Health loss on hit is 3 with the hat of ID 3 equipped, otherwise 1
         if (PlayerPrefs.GetInt("EquippedHatID") == 3)
@@ -95,7 +95,7 @@ public class Boss : MonoBehaviour
         }
 
         // Change boss position
-        (GetComponent<FollowRunner>()).UpdatePositionFromRunner(new Vector3(40, 0, 0));
+        GetComponent<FollowRunner>().UpdatePositionFromRunner(new Vector3(40, 0, 0));
 
         // Health bar
         healthPoints = Random.Range(_numberOfFights * 7, _numberOfFights * 7 + 5);
@@ -156,7 +156,7 @@ public class Boss : MonoBehaviour
                 
                 if (healthPoints <= 0)
                 {
-                    (GetComponent<FollowRunner>()).UpdatePositionFromRunnerInstant(new Vector3(60, 0, 0));
+                    GetComponent<FollowRunner>().UpdatePositionFromRunnerInstant(new Vector3(60, 0, 0));
                     jumpButton.enabled = true;
 
                     // Start speed up again

@@ -8,7 +8,7 @@ public class HatManager : MonoBehaviour
     public string[] GetHatInfo(int hatID)
     {
         // hatID is a catalogue index; outside 0..Length-1 it throws.
-        return (hatsCatalog[hatID]).RequestHatInformation();
+        return hatsCatalog[hatID].RequestHatInformation();
     }
 
     public int GetHatPrice(int hatID)

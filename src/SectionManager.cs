@@ -45,7 +45,7 @@ public class SectionManager : MonoBehaviour {
 
     void SpawnEmptySection(){
       // sections[0] must be the empty section; SpawnSection picks only from index 1 on.
-      Section newSection = Instantiate(sections[0], nextPosition, Quaternion.identity) as Section;
+      Section newSection = Instantiate(sections[0], nextPosition, Quaternion.identity);
       newSection.SectionSetup(sections[0], nextPosition);
       sectionQueue.Enqueue(newSection);
 
@@ -55,7 +55,7 @@ public class SectionManager : MonoBehaviour {
     void SpawnSection(){
       int i = Random.Range(1, sections.Length);
 
-      Section newSection = Instantiate(sections[i], nextPosition, Quaternion.identity) as Section;
+      Section newSection = Instantiate(sections[i], nextPosition, Quaternion.identity);
       newSection.SectionSetup(sections[i], nextPosition);
       sectionQueue.Enqueue(newSection);
 
