@@ -5,7 +5,7 @@ public class Hat : MonoBehaviour
     public string hatName;
     public int price;
     public string hatAbilityDesc;
-    [TextAreaAttribute(3, 5)]
+    [TextArea(3, 5)]
     public string hatDesc;
 
     /// <summary>
